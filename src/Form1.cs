@@ -153,13 +153,15 @@ namespace InfDataSaver
                     // The list is appended, not replaced, so repeated prints accumulate in the
                     // same file. Without media, the relative path puts the file in the current
                     // working directory.
-                    TextWriter tw = new StreamWriter(filePath, true);
-                    tw.WriteLine("ComputerName: " + computerNm);
-                    foreach (string path in UserDataFiles)
+                    using (TextWriter tw = new StreamWriter(filePath, true))
                     {
-                        tw.WriteLine(path);
+                        tw.WriteLine("ComputerName: " + computerNm);
+                        foreach (string path in UserDataFiles)
+                        {
+                            tw.WriteLine(path);
+                        }
+                        tw.Close();
                     }
-                    tw.Close();
                     textBox1.Text = "List of files has been written to: " + filePath + System.Environment.NewLine;
                 }
                 catch (Exception ee)
@@ -238,7 +240,7 @@ namespace InfDataSaver
             // The wait cursor covers the synchronous scan below. Scanning blocks the UI thread, so
             // the form does not repaint until it finishes.
             Cursor.Current = Cursors.WaitCursor;
-            textBox1.Text = "ComputerName: " + computerNm + System.Environment.NewLine + System.Environment.NewLine;
+            textBox1.Text += "ComputerName: " + computerNm + System.Environment.NewLine + System.Environment.NewLine;
             // Files in AppData folder
             UserDataFiles = GetAppDataFiles(commonAppFolder);
 
@@ -266,6 +268,7 @@ namespace InfDataSaver
             {
                 FileStream infile = File.OpenRead(path);
                 long filesize = infile.Length;
+                infile.Close();
                 space = space + filesize;
             }
             return space;
@@ -433,27 +436,28 @@ namespace InfDataSaver
             int file1byte;
             int file2byte;
 
-            FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read);
-            FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read);
-
-            // Unequal lengths decide the result without reading any content. Equal lengths
-            // guarantee both streams reach the end (-1) on the same step.
-            if (fs1.Length != fs2.Length)
+            using (FileStream fs1 = new FileStream(file1, FileMode.Open, FileAccess.Read))
+            using (FileStream fs2 = new FileStream(file2, FileMode.Open, FileAccess.Read))
             {
+                // Unequal lengths decide the result without reading any content. Equal lengths
+                // guarantee both streams reach the end (-1) on the same step.
+                if (fs1.Length != fs2.Length)
+                {
+                    fs1.Close();
+                    fs2.Close();
+
+                    return false;
+                }
+
+                do
+                {
+                    file1byte = fs1.ReadByte();
+                    file2byte = fs2.ReadByte();
+                }
+                while ((file1byte == file2byte) && (file1byte != -1));
                 fs1.Close();
                 fs2.Close();
-
-                return false;
             }
-
-            do
-            {
-                file1byte = fs1.ReadByte();
-                file2byte = fs2.ReadByte();
-            }
-            while ((file1byte == file2byte) && (file1byte != -1));
-            fs1.Close();
-            fs2.Close();
 
             // Zero only when the last bytes read match, which for equal files is -1 == -1.
             return ((file1byte - file2byte) == 0);
@@ -501,6 +505,16 @@ namespace InfDataSaver
                 commonDocFolder = "C:\\Documents and Settings\\All Users\\Documents\\Infiniium";
             }
 
+            // The log file is only set when TEMP names an existing folder. Otherwise LogInfo
+            // writes nothing.
+            if (!String.IsNullOrEmpty(tempDir))
+            {
+                if (Directory.Exists(tempDir))
+                {
+                    logFile = Path.Combine(tempDir, "InfDataSaver.log");
+                }
+            }
+
             removableMedia = FindRemovableMedia();
             if (String.IsNullOrEmpty(removableMedia))
             {
@@ -512,15 +526,6 @@ namespace InfDataSaver
             }
             mediaLbl.Update();
 
-            // The log file is only set when TEMP names an existing folder. Otherwise LogInfo
-            // writes nothing.
-            if (!String.IsNullOrEmpty(tempDir))
-            {
-                if (Directory.Exists(tempDir))
-                {
-                    logFile = Path.Combine(tempDir, "InfDataSaver.log");
-                }
-            }
             writeInitialScreen();
 
             // extract data structure from embedded xml resource
@@ -692,6 +697,10 @@ namespace InfDataSaver
             if (UFDFiles.Count < 1)
             {
                 textBox1.Text = textBox1.Text + "UFD File list is empty... run \"List UFD Files\"" + System.Environment.NewLine;
+            }
+            else if (String.IsNullOrEmpty(removableMedia))
+            {
+                textBox1.Text = textBox1.Text + "Removable media is not set... insert media and re-run." + System.Environment.NewLine;
             }
             else
             {

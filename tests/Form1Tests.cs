@@ -235,6 +235,12 @@ namespace InfDataSaver.Tests
             Assert.Contains("Files copied: 1", Text);
             Assert.Equal(1200, new FileInfo(Local("cal", "framecal1")).Length);
             Assert.Contains("Existing Infiniium files were found", Text);
+
+            // The drive is taken out and Find Media finds none; the listed files stay.
+            Environment.SetEnvironmentVariable("INFDATASAVER_UFD", null);
+            Click("btnFindMedia_Click");
+            Click("btnRestore_Click");
+            Assert.Contains("Removable media is not set... insert media and re-run.", Text);
         }
 
         [Fact]
