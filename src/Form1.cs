@@ -88,8 +88,8 @@ namespace InfDataSaver
             }
             else
             {
-                mediaLbl.Text = "Media: " + removableMedia.ToString() + " (" + addCommas(removableFreeSpace.ToString()) + ")";
-                textBox1.Text += "Found Removable Media: " + removableMedia.ToString() + "   FreeSpace = " + addCommas(removableFreeSpace.ToString());
+                mediaLbl.Text = "Media: " + removableMedia + " (" + addCommas(removableFreeSpace.ToString()) + ")";
+                textBox1.Text += "Found Removable Media: " + removableMedia + "   FreeSpace = " + addCommas(removableFreeSpace.ToString());
             }
             mediaLbl.Update();
             textBox1.Update();
@@ -166,7 +166,7 @@ namespace InfDataSaver
                 }
                 catch (Exception ee)
                 {
-                    textBox1.Text = ee.Message.ToString();
+                    textBox1.Text = ee.Message;
                 }
             }
         }
@@ -382,7 +382,7 @@ namespace InfDataSaver
                             {
                                 try
                                 {
-                                    DirectoryInfo di = Directory.CreateDirectory(dirPath);
+                                    Directory.CreateDirectory(dirPath);
                                 }
                                 catch (Exception ee)
                                 {
@@ -522,7 +522,7 @@ namespace InfDataSaver
             }
             else
             {
-                mediaLbl.Text = "Media: " + removableMedia.ToString() + " (" + addCommas(removableFreeSpace.ToString()) + ")";
+                mediaLbl.Text = "Media: " + removableMedia + " (" + addCommas(removableFreeSpace.ToString()) + ")";
             }
             mediaLbl.Update();
 
@@ -542,8 +542,7 @@ namespace InfDataSaver
                         throw new FileNotFoundException("Embedded Resource File not found", "InfDataSaver.xml");
                     }
                     XmlSerializer serializer = new XmlSerializer(typeof(ExclusionList));
-                    object retval = serializer.Deserialize(_imageStream);
-                    ExclusionList xmlEx = retval as ExclusionList;
+                    ExclusionList xmlEx = serializer.Deserialize(_imageStream) as ExclusionList;
 
                     for (int j = xmlEx.FileNames.Length, i = 0; i < j; i++)
                     {
@@ -588,18 +587,18 @@ namespace InfDataSaver
 
             foreach (var fi in childDirs)
             {
-                String origDirPath = Path.Combine(rootPath, fi.Key.ToString());
+                String origDirPath = Path.Combine(rootPath, fi.Key);
                 if (Directory.Exists(origDirPath))
                 {
                     DirectoryInfo dir = new DirectoryInfo(origDirPath);
-                    FileInfo[] rgFiles = dir.GetFiles(fi.Value.ToString());
+                    FileInfo[] rgFiles = dir.GetFiles(fi.Value);
                     foreach (FileInfo file in rgFiles)
                     {
                         // AgilentList holds bare file names from the embedded XML, so this matches
                         // on file.Name, not the full path.
                         if (!AgilentList.Contains(file.Name))
                         {
-                            filenames.Add(Path.Combine(origDirPath, file.Name).ToString());
+                            filenames.Add(Path.Combine(origDirPath, file.Name));
                         }
                     }
                 }
@@ -640,16 +639,16 @@ namespace InfDataSaver
 
             foreach (var fi in childDirs)
             {
-                String origDirPath = Path.Combine(rootPath, fi.Key.ToString());
+                String origDirPath = Path.Combine(rootPath, fi.Key);
                 if (Directory.Exists(origDirPath))
                 {
                     DirectoryInfo dir = new DirectoryInfo(origDirPath);
-                    FileInfo[] rgFiles = dir.GetFiles(fi.Value.ToString());
+                    FileInfo[] rgFiles = dir.GetFiles(fi.Value);
                     foreach (FileInfo file in rgFiles)
                     {
                         if (!AgilentList.Contains(file.Name))
                         {
-                            filenames.Add(Path.Combine(origDirPath, file.Name).ToString());
+                            filenames.Add(Path.Combine(origDirPath, file.Name));
                         }
                     }
                 }
@@ -734,7 +733,7 @@ namespace InfDataSaver
                         {
                             try
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(dirPath);
+                                Directory.CreateDirectory(dirPath);
                             }
                             catch (Exception ee)
                             {
@@ -785,7 +784,7 @@ namespace InfDataSaver
             }
             catch (Exception ee)
             {
-                LogInfo(ee.Message.ToString());
+                LogInfo(ee.Message);
             }
         }
 
@@ -820,7 +819,6 @@ namespace InfDataSaver
         public static Object GetObjectFromStream(Type type, Stream S, Type[] ExtraTypes)
         {
             Object ObjOut;
-            StreamReader sr = null;
 
             try
             {
@@ -838,13 +836,6 @@ namespace InfDataSaver
             catch (Exception Xc)
             {
                 throw (new Exception("Failed to Get Object from stream:  \n,Type: " + type.Name, Xc));
-            }
-            finally
-            {
-                if (sr != null)
-                {
-                    sr.Close();
-                }
             }
             return ObjOut;
         }
