@@ -184,7 +184,7 @@ namespace InfDataSaver
             UFDFiles.Clear();
             string computerN = "";
             string oldComputerN = null;
-            bool newStuff = false;
+            bool multipleMachines = false;
 
             // Restore depends on UFDFiles, so it needs this listing to have succeeded first.
             if (String.IsNullOrEmpty(removableMedia))
@@ -216,13 +216,13 @@ namespace InfDataSaver
                     {
                         textBox1.Text = textBox1.Text + System.Environment.NewLine;
                         oldComputerN = computerN;
-                        newStuff = true;
+                        multipleMachines = true;
                     }
                 }
                 textBox1.Text += fileName + System.Environment.NewLine;
             }
 
-            if (newStuff)
+            if (multipleMachines)
             {
                 textBox1.Text += System.Environment.NewLine;
                 textBox1.Text += "NOTE: Saved files from multiple machines were found." + System.Environment.NewLine;
@@ -335,7 +335,7 @@ namespace InfDataSaver
 
         private void CopyFilesToUFD()
         {
-            bool differencesName = false;
+            bool differencesFound = false;
             textBox1.Text = "ComputerName: " + computerNm + System.Environment.NewLine + System.Environment.NewLine;
 
             if (UserDataFiles.Count < 1)
@@ -371,7 +371,7 @@ namespace InfDataSaver
                             else
                             {
                                 textBox1.Text = textBox1.Text + "DIFFERENT: " + ufdFile + System.Environment.NewLine;
-                                differencesName = true;
+                                differencesFound = true;
                             }
                         }
                         else
@@ -415,7 +415,7 @@ namespace InfDataSaver
                 }
             }
 
-            if (differencesName)
+            if (differencesFound)
             {
                 textBox1.Text = textBox1.Text + System.Environment.NewLine + "File differences were found during the copy operation." + System.Environment.NewLine;
                 textBox1.Text = textBox1.Text + "Overwriting is not provided here. Please manually assess and edit your removable media." + System.Environment.NewLine;
@@ -534,15 +534,15 @@ namespace InfDataSaver
                 Assembly _assembly = Assembly.GetExecutingAssembly();
                 // Embedded resources are named by default namespace plus file name, so the XML
                 // must stay an embedded resource named InfDataSaver.xml in this project.
-                Stream _imageStream = _assembly.GetManifestResourceStream("InfDataSaver.InfDataSaver.xml");
-                using (_imageStream)
+                Stream _xmlStream = _assembly.GetManifestResourceStream("InfDataSaver.InfDataSaver.xml");
+                using (_xmlStream)
                 {
-                    if (_imageStream == null)
+                    if (_xmlStream == null)
                     {
                         throw new FileNotFoundException("Embedded Resource File not found", "InfDataSaver.xml");
                     }
                     XmlSerializer serializer = new XmlSerializer(typeof(ExclusionList));
-                    ExclusionList xmlEx = serializer.Deserialize(_imageStream) as ExclusionList;
+                    ExclusionList xmlEx = serializer.Deserialize(_xmlStream) as ExclusionList;
 
                     for (int j = xmlEx.FileNames.Length, i = 0; i < j; i++)
                     {
@@ -822,16 +822,16 @@ namespace InfDataSaver
 
             try
             {
-                XmlSerializer C;
+                XmlSerializer serializer;
                 if (ExtraTypes == null)
                 {
-                    C = new XmlSerializer(type);
+                    serializer = new XmlSerializer(type);
                 }
                 else
                 {
-                    C = new XmlSerializer(type, ExtraTypes);
+                    serializer = new XmlSerializer(type, ExtraTypes);
                 }
-                ObjOut = C.Deserialize(S);
+                ObjOut = serializer.Deserialize(S);
             }
             catch (Exception Xc)
             {
