@@ -29,7 +29,7 @@ namespace InfDataSaver
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
-            this.btnListLocaFiles = new System.Windows.Forms.Button();
+            this.btnListLocalFiles = new System.Windows.Forms.Button();
             this.btnCompare = new System.Windows.Forms.Button();
             this.btnFindMedia = new System.Windows.Forms.Button();
             this.textBox1 = new System.Windows.Forms.TextBox();
@@ -43,15 +43,15 @@ namespace InfDataSaver
             this.btnHome = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
-            // btnListLocaFiles
+            // btnListLocalFiles
             // 
-            this.btnListLocaFiles.Location = new System.Drawing.Point(56, 11);
-            this.btnListLocaFiles.Name = "btnListLocaFiles";
-            this.btnListLocaFiles.Size = new System.Drawing.Size(85, 23);
-            this.btnListLocaFiles.TabIndex = 0;
-            this.btnListLocaFiles.Text = "List Local Files";
-            this.btnListLocaFiles.UseVisualStyleBackColor = true;
-            this.btnListLocaFiles.Click += new System.EventHandler(this.btnListLocalFiles);
+            this.btnListLocalFiles.Location = new System.Drawing.Point(56, 11);
+            this.btnListLocalFiles.Name = "btnListLocalFiles";
+            this.btnListLocalFiles.Size = new System.Drawing.Size(85, 23);
+            this.btnListLocalFiles.TabIndex = 0;
+            this.btnListLocalFiles.Text = "List Local Files";
+            this.btnListLocalFiles.UseVisualStyleBackColor = true;
+            this.btnListLocalFiles.Click += new System.EventHandler(this.btnListLocalFiles_Click);
             // 
             // btnCompare
             // 
@@ -183,7 +183,7 @@ namespace InfDataSaver
             this.Controls.Add(this.textBox1);
             this.Controls.Add(this.btnFindMedia);
             this.Controls.Add(this.btnCompare);
-            this.Controls.Add(this.btnListLocaFiles);
+            this.Controls.Add(this.btnListLocalFiles);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "Form1";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -196,7 +196,7 @@ namespace InfDataSaver
 
         #endregion
 
-        private System.Windows.Forms.Button btnListLocaFiles;
+        private System.Windows.Forms.Button btnListLocalFiles;
         private System.Windows.Forms.Button btnCompare;
         private System.Windows.Forms.Button btnFindMedia;
         private System.Windows.Forms.TextBox textBox1;

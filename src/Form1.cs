@@ -231,7 +231,7 @@ namespace InfDataSaver
         }
 
         // List user files
-        private void btnListLocalFiles(object sender, EventArgs e)
+        private void btnListLocalFiles_Click(object sender, EventArgs e)
         {
             textBox1.Text = "";
             UserDataFiles.Clear();

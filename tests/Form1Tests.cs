@@ -97,7 +97,7 @@ namespace InfDataSaver.Tests
             Write(Local("probes", "b.txt"), 5);
             // Mono puts the application-data folder under /usr/share; the test's own folder stands in.
             Set("commonAppFolder", App);
-            Click("btnListLocalFiles");
+            Click("btnListLocalFiles_Click");
         }
 
         [Fact]
